@@ -377,6 +377,8 @@ namespace lorrevia.com.UCS.Monitor
         /// <summary>INIファイル再ロード</summary>
         public void Reload()
         {
+            m_INIFile = new INIFile(UCS.Common.INISystem.INIFileFolderPath, c_FileName, false, false);
+            doLoad();
         }
 
         /// <summary>INIファイル最新版チェック及びロード</summary>

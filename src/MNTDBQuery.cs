@@ -248,6 +248,16 @@ namespace lorrevia.com.UCS.Monitor
             get { return "0130-010-B"; }
         }
 
+        public override string MessageCD_C
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public override string MessageCD_D
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         #endregion
 
         #region 置換文字列

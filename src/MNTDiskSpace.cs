@@ -345,6 +345,16 @@ namespace lorrevia.com.UCS.Monitor
             get { return "0050-010-B"; }
         }
 
+        public override string MessageCD_C
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public override string MessageCD_D
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         /// <summary>作成替換字串的陣列。</summary>
         /// <returns>替換字串的陣列。</returns>
         public override AlterString[] GetAlterStrings()

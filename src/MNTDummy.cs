@@ -1,3 +1,4 @@
+using System;
 using lorrevia.com.Bridge.Common;
 using lorrevia.com.UCS.Common;
 
@@ -33,6 +34,33 @@ namespace lorrevia.com.UCS.Monitor
         /// <summary>設定內部資料到BSTRX的各項目欄位。</summary>
         public override void SetItem()
         {
+        }
+
+        /// <summary>虛擬物件沒有替換字串。</summary>
+        public override AlterString[] GetAlterStrings()
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>虛擬物件沒有訊息CD。</summary>
+        public override string MessageCD_A
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public override string MessageCD_B
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public override string MessageCD_C
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public override string MessageCD_D
+        {
+            get { throw new NotSupportedException(); }
         }
     }
 }

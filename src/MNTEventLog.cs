@@ -192,6 +192,21 @@ namespace lorrevia.com.UCS.Monitor
             get { return "0020-010-A"; }
         }
 
+        public override string MessageCD_B
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public override string MessageCD_C
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public override string MessageCD_D
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         /// <summary>取得本物件的訊息CD(無視訊息指定時)。</summary>
         public string MessageCD_A_IgnoreMessage
         {

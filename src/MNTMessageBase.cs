@@ -1,3 +1,4 @@
+using System;
 using lorrevia.com.Bridge.Common;
 using MessageCDTypeCode = lorrevia.com.Bridge.Common.Code_MessageCD.MessageCDTypeCode;
 using lorrevia.com.UCS.Common;
@@ -22,6 +23,15 @@ namespace lorrevia.com.UCS.Monitor
 		#region Public Methods
 		public abstract string MessageCD_NodeLink { get; }
 		public abstract string MessageCD_OwnerLink { get; }
+
+		/// <summary>
+		/// Messages pick their code through MessageCD_NodeLink and MessageCD_OwnerLink, so the
+		/// A to D codes throw.
+		/// </summary>
+		public override string MessageCD_A { get { throw new NotSupportedException(); } }
+		public override string MessageCD_B { get { throw new NotSupportedException(); } }
+		public override string MessageCD_C { get { throw new NotSupportedException(); } }
+		public override string MessageCD_D { get { throw new NotSupportedException(); } }
 
 		public static string SystemMessageCD_9901_100_C { get { return "9901-100-C"; } }
 		public static string SystemMessageCD_9901_200_A { get { return "9901-200-A"; } }

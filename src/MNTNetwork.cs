@@ -93,6 +93,34 @@ namespace lorrevia.com.UCS.Monitor
 			BSTRX[BaseItemCount + 4] = m_SentBytesPerSec.ToString();
 		}
 
+		/// <summary>
+		/// A traffic sample carries no alert text, so the placeholders and message codes throw.
+		/// </summary>
+		public override AlterString[] GetAlterStrings()
+		{
+			throw new NotSupportedException();
+		}
+
+		public override String MessageCD_A
+		{
+			get { throw new NotSupportedException(); }
+		}
+
+		public override String MessageCD_B
+		{
+			get { throw new NotSupportedException(); }
+		}
+
+		public override String MessageCD_C
+		{
+			get { throw new NotSupportedException(); }
+		}
+
+		public override String MessageCD_D
+		{
+			get { throw new NotSupportedException(); }
+		}
+
 		public override void CleanupData()
 		{
 			base.CleanupData();

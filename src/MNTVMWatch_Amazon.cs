@@ -37,7 +37,7 @@ namespace lorrevia.com.UCS.Monitor
                 string inAmazonRegionSystemName, string inAmazonInstanceID,
                 VMWatchStatusCode inVMWatchStatus, string inStatusString,
                 bool inSuppressErrorNotification)
-            : base(MonitorRecTypeCode.VMWatch_Amazon, inWatcherType, MNTBase.NewestVersionBaseItemCount + 5, inOwnerID, inOwnerCD, inNodeID)
+            : base(MonitorRecTypeCode.VMWatch_Amazon, inWatcherType, MNTBase.NewestVersionBaseItemCount + 5, inOwnerID, inOwnerCD, inNodeID, null)
         {
             m_VMWatchAmazonRegionSystemName = inAmazonRegionSystemName;
             m_VMWatchAmazonInstanceID = inAmazonInstanceID;

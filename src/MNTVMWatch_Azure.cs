@@ -39,7 +39,7 @@ namespace lorrevia.com.UCS.Monitor
                 string inAzureCloudServiceName, string inAzureRoleName, string inAzureDeploymentName,
                 VMWatchStatusCode inVMWatchStatus, string inStatusString,
                 bool inSuppressErrorNotification)
-            : base(MonitorRecTypeCode.VMWatch_Azure, inWatcherType, MNTBase.NewestVersionBaseItemCount + 6, inOwnerID, inOwnerCD, inNodeID)
+            : base(MonitorRecTypeCode.VMWatch_Azure, inWatcherType, MNTBase.NewestVersionBaseItemCount + 6, inOwnerID, inOwnerCD, inNodeID, null)
         {
             m_VMWatchAzureCloudServiceName = inAzureCloudServiceName;
             m_VMWatchAzureRoleName = inAzureRoleName;
