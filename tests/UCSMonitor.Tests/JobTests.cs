@@ -335,16 +335,17 @@ namespace lorrevia.com.UCS.Monitor.Tests
                 settings.Save();
                 Assert.Equal(new[] { "SaveRetryCount=7" }, File.ReadAllLines(filePath));
 
+                // Reload reads the file again even where nothing asked whether it changed.
                 File.AppendAllText(filePath, "SaveRetryIntervalMilliseconds=250" + Environment.NewLine);
-                settings.SaveRetryCount = 9;
-                settings.Refresh();
+                settings.Reload();
                 Assert.Equal(new[] { 7, 250 }, new[] { settings.SaveRetryCount, settings.SaveRetryIntervalMilliseconds });
 
                 settings.SaveRetryCount = 9;
                 settings.Refresh();
                 Assert.Equal(9, settings.SaveRetryCount);
-                settings.Reload();
-                Assert.Equal(7, settings.SaveRetryCount);
+                File.WriteAllText(filePath, "SaveRetryCount=8" + Environment.NewLine);
+                settings.Refresh();
+                Assert.Equal(new[] { 8, 100 }, new[] { settings.SaveRetryCount, settings.SaveRetryIntervalMilliseconds });
             }
             finally
             {
