@@ -10,10 +10,8 @@ namespace lorrevia.com.UCS.Common
         /// <summary>File name</summary>
         private const string c_FileName = "UCSAgentENV.ini";
 
-        /// <summary>Lock of the file</summary>
-        private static readonly object s_Lock = new object();
         /// <summary>File</summary>
-        private static INIFile s_INIFile;
+        private static readonly INIFile s_INIFile = new INIFile(INISystem.INIFileFolderPath, c_FileName, false, false);
 
         /// <summary>Owner ID</summary>
         public static string OwnerID
@@ -64,12 +62,8 @@ namespace lorrevia.com.UCS.Common
         /// <returns>Value</returns>
         private static string doGetValue(string inKey)
         {
-            lock (s_Lock)
+            lock (s_INIFile)
             {
-                if (s_INIFile == null)
-                {
-                    s_INIFile = new INIFile(INISystem.INIFileFolderPath, c_FileName, false, false);
-                }
                 s_INIFile.Refresh();
                 return s_INIFile[inKey].GetStringSingleValue(string.Empty);
             }

@@ -16,7 +16,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
     /// <summary>
     /// One test for each job a watcher agent calls the library for
     /// </summary>
-    public class JobTests
+    public class JobTests : OutputTestBase
     {
         private const WatcherTypeCode c_Watcher = WatcherTypeCode.UCSWindowsWatcher;
         private static readonly UTCDateTime s_Time0 = new UTCDateTime(new DateTime(2026, 12, 14, 9, 0, 0, DateTimeKind.Utc));

@@ -14,7 +14,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
     /// <summary>
     /// The rules, branches and error paths the jobs rest on
     /// </summary>
-    public class RuleTests
+    public class RuleTests : OutputTestBase
     {
         private const WatcherTypeCode c_Watcher = WatcherTypeCode.UCSWindowsWatcher;
         private static readonly UTCDateTime s_StartTime = new UTCDateTime(TestHelper.c_StartTime);

@@ -115,6 +115,23 @@ namespace lorrevia.com.UCS.Monitor.Tests
     }
 
     /// <summary>
+    /// Base of the test classes: removes the pool and statistics folders a test wrote
+    /// </summary>
+    public abstract class OutputTestBase : IDisposable
+    {
+        public void Dispose()
+        {
+            foreach (string folderPath in new[] { INISystem.PoolFolderPath, INISystem.StatisticsFolderPath })
+            {
+                if (Directory.Exists(folderPath))
+                {
+                    Directory.Delete(folderPath, true);
+                }
+            }
+        }
+    }
+
+    /// <summary>
     /// Adds lines to a shipped INI file (a later key wins) and puts the file back on Dispose
     /// </summary>
     internal sealed class INIScope : IDisposable
