@@ -343,7 +343,8 @@ namespace lorrevia.com.UCS.Monitor.Tests
                 settings.SaveRetryCount = 9;
                 settings.Refresh();
                 Assert.Equal(9, settings.SaveRetryCount);
-                File.WriteAllText(filePath, "SaveRetryCount=8" + Environment.NewLine);
+                // A value that is not a number falls back to its default.
+                File.WriteAllText(filePath, "SaveRetryCount=8" + Environment.NewLine + "SaveRetryIntervalMilliseconds=soon" + Environment.NewLine);
                 settings.Refresh();
                 Assert.Equal(new[] { 8, 100 }, new[] { settings.SaveRetryCount, settings.SaveRetryIntervalMilliseconds });
             }

@@ -158,7 +158,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
                     Assert.Equal(new[] { string.Empty, string.Empty }, new[] { message.NodeInstanceID, message.NodeInstanceName });
                     Assert.Equal(AdditionalInfoTypeCode.None, message.AdditionalInfoType);
                 }
-                using (new INIScope("UCSInstanceENV.ini", "NodeInstanceID=INST05"))
+                using (new INIScope("UCSInstanceENV.ini", "NodeInstanceID=INST0005"))
                 {
                     Assert.Equal("NodeInstanceName is Empty!", Assert.Throws<UserException>(() => new MNTErrorMessage(c_Watcher, "text")).Message);
                 }
