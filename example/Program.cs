@@ -14,6 +14,9 @@ namespace lorrevia.com.UCS.Monitor.Example
     /// </summary>
     public static class Program
     {
+        /// <summary>
+        /// Saves the three records, then reads and prints the queue
+        /// </summary>
         public static void Main()
         {
             UTCDateTime startTime = new UTCDateTime(DateTime.UtcNow.AddSeconds(-20));
