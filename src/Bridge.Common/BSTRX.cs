@@ -54,14 +54,15 @@ namespace lorrevia.com.Bridge.Common
         }
 
         /// <summary>
-        /// Reads a list from its encoded text; an empty text gives no items
+        /// Reads a list from its encoded text; an empty text gives no items, except in the
+        /// DelimitTab style, where it is one empty item
         /// </summary>
         /// <param name="inString">Encoded text</param>
         /// <param name="inStringStyle">Form of the text</param>
         public BSTRX(string inString, StringStyle inStringStyle)
         {
             m_ItemList = new List<string>();
-            if (string.IsNullOrEmpty(inString))
+            if (inString == null || (inString.Length == 0 && inStringStyle != StringStyle.DelimitTab))
             {
                 return;
             }

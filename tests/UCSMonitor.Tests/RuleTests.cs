@@ -151,6 +151,12 @@ namespace lorrevia.com.UCS.Monitor.Tests
                     Assert.Equal(AdditionalInfoTypeCode.Amazon, record.AdditionalInfoType);
                     Assert.Equal(new[] { "INST02", "app2", "i-0123", string.Empty }, new[] { record.NodeInstanceID, record.NodeInstanceName, record.AmazonInstanceID, record.AzureRoleName });
                 }
+                using (new INIScope("UCSInstanceENV.ini", "NodeInstanceID=INST06\nNodeInstanceName=app6"))
+                {
+                    MNTBase record = Assert.Single(TestHelper.SaveAndReadBack("MULTI", new MNTProcess(WatcherTypeCode.UCSLinuxWatch, "java", 1, "Batch")));
+                    Assert.Equal(AdditionalInfoTypeCode.Amazon, record.AdditionalInfoType);
+                    Assert.Equal(string.Empty, record.AmazonInstanceID);
+                }
                 using (new INIScope("UCSInstanceENV.ini", "NodeInstanceName=app4"))
                 {
                     // Messages ignore a missing instance ID and stay linked to the node alone.
