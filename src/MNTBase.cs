@@ -898,8 +898,8 @@ namespace lorrevia.com.UCS.Monitor
                     if (INIInstanceENV.NodeInstanceID.Length == 0)
                     {
                         // When instance errors are ignored, construction returns here with the
-                        // instance fields still empty. This skip covers only the ID; an empty
-                        // NodeInstanceName still throws below.
+                        // instance fields still empty. An empty NodeInstanceName below is skipped
+                        // the same way.
                         if (inIgnoreNodeInstanceError)
                         {
                             return;
@@ -913,7 +913,14 @@ namespace lorrevia.com.UCS.Monitor
 
                     if (INIInstanceENV.NodeInstanceName.Length == 0)
                     {
-                        throw new UserException("NodeInstanceName is Empty!");
+                        if (inIgnoreNodeInstanceError)
+                        {
+                            return;
+                        }
+                        else
+                        {
+                            throw new UserException("NodeInstanceName is Empty!");
+                        }
                     }
                     m_NodeInstanceName = INIInstanceENV.NodeInstanceName;
 

@@ -294,9 +294,8 @@ namespace lorrevia.com.UCS.Monitor
             // 1行表示フィールド（" "と"'"を"_"に変換する）
             m_DBName = ConvertMethod.CleanupString( m_DBName );
             m_QueryCD = ConvertMethod.CleanupString( m_QueryCD );
-            // The query text is cleaned as a single-line field, so its spaces become underscores
-            // in the stored record too.
-            m_QueryString = ConvertMethod.CleanupString( m_QueryString );
+            // The query text is cleaned as a multi-line field, so its spaces and line breaks stay.
+            m_QueryString = ConvertMethod.CleanupString_MultiLine( m_QueryString );
 
             // 複数行表示フィールド（"'"を"_"に変換する）
             m_Message = ConvertMethod.CleanupString_MultiLine( m_Message );

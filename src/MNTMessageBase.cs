@@ -193,7 +193,7 @@ namespace lorrevia.com.UCS.Monitor
         #region Constructors
 		public MNTMessageBase(MonitorRecTypeCode inMonitorRecType, WatcherTypeCode inWatcherType,
 			string inOwnerID, string inOwnerCD, string inNodeID, string inMessageText, UTCDateTime inOccurredTime)
-			: base(true, inMonitorRecType, inWatcherType, NewestVersionBaseItemCount + 9, inOwnerID, inOwnerCD, inNodeID, inOccurredTime)
+			: base(true, inMonitorRecType, inWatcherType, NewestVersionBaseItemCount + 8, inOwnerID, inOwnerCD, inNodeID, inOccurredTime)
         {
 			m_MessageText = inMessageText;
 			// Notification identity comes from the running agent's settings, not from the owner

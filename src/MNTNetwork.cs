@@ -41,9 +41,9 @@ namespace lorrevia.com.UCS.Monitor
 
 		public double TotalReceivedBytesPerSec
 		{
-			// The rate is multiplied by minutes, not seconds. For example, 100 bytes per second
-			// over 5 minutes yields 500.
-			get { return ReceivedBytesPerSec * WatchMinutes; }
+			// The rate is multiplied by the watched seconds. For example, 100 bytes per second
+			// over 5 minutes yields 30,000.
+			get { return ReceivedBytesPerSec * WatchMinutes * 60; }
 		}
 
 		public float SentBytesPerSec
@@ -53,7 +53,7 @@ namespace lorrevia.com.UCS.Monitor
 
 		public double TotalSentBytesPerSec
 		{
-			get { return SentBytesPerSec * WatchMinutes; }
+			get { return SentBytesPerSec * WatchMinutes * 60; }
 		}
 
 		#endregion

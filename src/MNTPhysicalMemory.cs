@@ -229,14 +229,14 @@ namespace lorrevia.com.UCS.Monitor
 			}
 			else if( this.BSTRX.Items.Length == (base.BaseItemCount + 6))
 			{
-				// Rewrites usage fields for this version; they stay as read and do not reflect
-				// later AppendMonitor calls.
+				// Rewrites usage fields for this version, derived from the free-space figures so
+				// that they reflect later AppendMonitor calls.
 				if( this.WatcherType == WatcherTypeCode.UCSWindowsWatcher && this.WatcherVersion == "01060100")
 				{
 					//Ver.1.06.01.00 までは、UsageSpaceBytesを保存していた。新しいものはFreeSpaceBytesを保存
-					this.BSTRX[ base.BaseItemCount + 1] = this.m_UsageSpaceBytes_Total.ToString();
-					this.BSTRX[ base.BaseItemCount + 2] = this.m_UsageSpaceBytes_Min.ToString();
-					this.BSTRX[ base.BaseItemCount + 3] = this.m_UsageSpaceBytes_Max.ToString();
+					this.BSTRX[ base.BaseItemCount + 1] = (this.m_CapacityBytes * this.m_WatchMinutes - this.m_FreeSpaceBytes_Total).ToString();
+					this.BSTRX[ base.BaseItemCount + 2] = (this.m_CapacityBytes - this.m_FreeSpaceBytes_Max).ToString();
+					this.BSTRX[ base.BaseItemCount + 3] = (this.m_CapacityBytes - this.m_FreeSpaceBytes_Min).ToString();
 					this.BSTRX[ base.BaseItemCount + 4] = this.m_WatchMinutes.ToString();
 					this.BSTRX[ base.BaseItemCount + 5] = this.WatchStartTime.SaveDateTimeWithMillisec;
 				}

@@ -89,6 +89,8 @@ namespace lorrevia.com.UCS.Monitor.Tests
             Assert.Equal(25, readRecords.Select(record => record.MonitorRecType).Distinct().Count());
             // Re-encoding a record read back gives the saved line only when every field was read.
             Assert.Equal(records.Select(record => record.EncodeString), readRecords.Select(record => record.EncodeString));
+            MNTNetwork network = (MNTNetwork)readRecords[14];
+            Assert.Equal(new[] { 7230.0, 4815.0 }, new[] { network.TotalReceivedBytesPerSec, network.TotalSentBytesPerSec });
 
             MNTBase.WriteMonitorFile("BADTYPE", new[] { new BSTRX(new[] { "4242" }).Base64Extension });
             Assert.Throws<UserException>(() => TestHelper.ReadQueue("BADTYPE"));
@@ -211,6 +213,10 @@ namespace lorrevia.com.UCS.Monitor.Tests
             ping.CleanupData();
             Assert.Equal("Bob_s_gateway", ping.ForDisplayEndpoint);
             Assert.Equal("line 1\r\nit_s_done", ping.Message);
+
+            MNTDBQuery dbQuery = new MNTDBQuery(WatcherTypeCode.UCSDBMonitor, null, "MainDB", "Q1", "select 1\r\nfrom dual where name = 'a'", 1, 15, "ok");
+            dbQuery.CleanupData();
+            Assert.Equal("select 1\r\nfrom dual where name = _a_", dbQuery.QueryString);
 
             MNTTextLog textLog = new MNTTextLog(c_Watcher, "/var/log", "app.log", "App", MNTTextLog.BOM + MNTTextLog.BOM + "started", false);
             Assert.Equal(MNTTextLog.BOM + "started", textLog.LogText);

@@ -104,6 +104,11 @@ namespace lorrevia.com.UCS.Monitor.Tests
             MNTBase[] grown = TestHelper.SaveAndReadBack("OLDSAMPLES", records);
             Assert.Equal(new[] { 23, 23, 26, 22, 22, 22, 22 }, grown.Select(TestHelper.ItemCount));
             Assert.Equal(records.Select(record => record.EncodeString), grown.Select(record => record.EncodeString));
+
+            // A used-bytes record merged with a later sample is saved with the merged figures.
+            grown[5].AppendMonitor(new MNTPhysicalMemory(c_Watcher, s_StartTime, 1000, 200, new UTCDateTime(s_StartTime.DateTime.AddMinutes(2))));
+            MNTPhysicalMemory merged = (MNTPhysicalMemory)TestHelper.SaveAndReadBack("OLDSAMPLES", grown[5])[0];
+            Assert.Equal(new long[] { 300, 200, 500 }, new[] { merged.FreeSpaceBytes_Average, merged.FreeSpaceBytes_Min, merged.FreeSpaceBytes_Max });
         }
 
         [Fact]
@@ -166,7 +171,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
                 }
                 using (new INIScope("UCSInstanceENV.ini", "NodeInstanceID=INST0005"))
                 {
-                    Assert.Equal("NodeInstanceName is Empty!", Assert.Throws<UserException>(() => new MNTErrorMessage(c_Watcher, "text")).Message);
+                    Assert.Equal("NodeInstanceName is Empty!", Assert.Throws<UserException>(() => new MNTDummy(c_Watcher)).Message);
                 }
             }
             using (new INIScope("UCSAgentENV.ini", "IsMultiInstanceNode=True"))
