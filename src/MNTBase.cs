@@ -537,7 +537,7 @@ namespace lorrevia.com.UCS.Monitor
             // encoding and then restored. The instance is left as it was. If encoding throws, the
             // swapped values remain.
             string oldRecID = this.m_RecID;
-            string oldownerID = this.m_OwnerID;
+            string oldOwnerID = this.m_OwnerID;
             string oldOwnerCD = this.m_OwnerCD;
             string oldNodeID = this.m_NodeID;
             string oldNodeInstanceID = this.m_NodeInstanceID;
@@ -563,7 +563,7 @@ namespace lorrevia.com.UCS.Monitor
             string result = this.EncodeString;
 
             this.m_RecID = oldRecID;
-            this.m_OwnerID = oldownerID;
+            this.m_OwnerID = oldOwnerID;
             this.m_OwnerCD = oldOwnerCD;
             this.m_NodeID = oldNodeID;
             this.m_NodeInstanceID = oldNodeInstanceID;

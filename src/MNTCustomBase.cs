@@ -172,8 +172,8 @@ namespace lorrevia.com.UCS.Monitor
             WatchStartTime = inWatchStartTime;
             // WatchMilliSeconds comes from the two times given, not from the agent; a start time
             // later than the occurrence time gives a negative span.
-            TimeSpan inSpan = inOccurredTime.DateTime - WatchStartTime.DateTime;
-            WatchMilliSeconds = inSpan.TotalMilliseconds;
+            TimeSpan span = inOccurredTime.DateTime - WatchStartTime.DateTime;
+            WatchMilliSeconds = span.TotalMilliseconds;
 
             CustomOrderName = inCustomOrderName;
             CustomKeyString = inCustomKeyString;
@@ -232,8 +232,8 @@ namespace lorrevia.com.UCS.Monitor
             // 監視タイプ依存項目
             WatchStartTime = inWatchStartTime;
             // The span must be set before CustomValue_Total below, which is computed from it.
-            TimeSpan inSpan = inOccurredTime.DateTime - WatchStartTime.DateTime;
-            WatchMilliSeconds = inSpan.TotalMilliseconds;
+            TimeSpan span = inOccurredTime.DateTime - WatchStartTime.DateTime;
+            WatchMilliSeconds = span.TotalMilliseconds;
 
             CustomOrderName = inCustomOrderName;
             CustomKeyString = inCustomKeyString;
@@ -384,13 +384,13 @@ namespace lorrevia.com.UCS.Monitor
         /// </summary>
         private void doEditPerformanceMonitorAlterString()
         {
-            Dictionary<string, string> inDic = doGetReplaceDictionary();
+            Dictionary<string, string> replaceDictionary = doGetReplaceDictionary();
 
             // Each result is cut to 128 characters after substitution, since replacing
             // placeholders can make the text longer.
-            CustomOrderName = doCutString( ConvertMethod.StringReplace( CustomOrderName, inDic, true ), 128 );
-            CustomKeyString = doCutString( ConvertMethod.StringReplace( CustomKeyString, inDic, true ), 128 );
-            CustomValueString = doCutString( ConvertMethod.StringReplace( CustomValueString, inDic, true ), 128 );
+            CustomOrderName = doCutString( ConvertMethod.StringReplace( CustomOrderName, replaceDictionary, true ), 128 );
+            CustomKeyString = doCutString( ConvertMethod.StringReplace( CustomKeyString, replaceDictionary, true ), 128 );
+            CustomValueString = doCutString( ConvertMethod.StringReplace( CustomValueString, replaceDictionary, true ), 128 );
         }
 
         /// <summary>

@@ -121,8 +121,8 @@ namespace lorrevia.com.UCS.Monitor
             // The interval is measured from the watch start to the occurrence; a start after the
             // occurrence gives a negative interval here, and equal times give zero, which makes
             // the average read zero.
-            TimeSpan tT2 = inOccurredTime.DateTime - inWatchStartTime.DateTime;
-            this.m_WatchMilliSeconds = tT2.TotalMilliseconds;
+            TimeSpan tWatchSpan = inOccurredTime.DateTime - inWatchStartTime.DateTime;
+            this.m_WatchMilliSeconds = tWatchSpan.TotalMilliseconds;
             this.WatchStartTime = inWatchStartTime;
             this.m_DriveName = inDriveName;
             // The single reading is stored as percent times milliseconds so that merged records
@@ -146,8 +146,8 @@ namespace lorrevia.com.UCS.Monitor
             {
                 this.m_BusyPercent_Min = (float)this.m_BusyPercent_Total;
                 this.m_BusyPercent_Max = (float)this.m_BusyPercent_Total;
-                TimeSpan tT2 = this.OccurredTime.DateTime - this.WatchStartTime.DateTime;
-                this.m_WatchMilliSeconds = tT2.TotalMilliseconds;
+                TimeSpan tWatchSpan = this.OccurredTime.DateTime - this.WatchStartTime.DateTime;
+                this.m_WatchMilliSeconds = tWatchSpan.TotalMilliseconds;
                 // The interval is floored at 1 ms so that a row whose start equals its occurrence
                 // still gives a nonzero divisor and its average equals the stored percent.
                 if (this.m_WatchMilliSeconds < 1.0) this.m_WatchMilliSeconds = 1;
@@ -232,12 +232,12 @@ namespace lorrevia.com.UCS.Monitor
         /// <returns>替換字串的陣列。</returns>
         public override AlterString[] GetAlterStrings()
         {
-            AlterString[] tA = new AlterString[2];
-            tA[0] = new AlterString("%DriveName%", this.m_DriveName);
+            AlterString[] tAlterStrings = new AlterString[2];
+            tAlterStrings[0] = new AlterString("%DriveName%", this.m_DriveName);
             // The notification shows the time-weighted average, not the latest reading, formatted
             // with one decimal place.
-            tA[1] = new AlterString("%DiskBusyPercent%", this.BusyPercent_Average.ToString("##0.0"));
-            return tA;
+            tAlterStrings[1] = new AlterString("%DiskBusyPercent%", this.BusyPercent_Average.ToString("##0.0"));
+            return tAlterStrings;
         }
 
         /// <summary>

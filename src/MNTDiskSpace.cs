@@ -359,24 +359,24 @@ namespace lorrevia.com.UCS.Monitor
         /// <returns>替換字串的陣列。</returns>
         public override AlterString[] GetAlterStrings()
         {
-            AlterString[] tA = new AlterString[5];
+            AlterString[] tAlterStrings = new AlterString[5];
             // A null label throws NullReferenceException here; an empty label leaves out the
             // parentheses so the drive shows as "C:" rather than "C:()".
             if (this.VolumeLabel.Length == 0)
             {
-                tA[0] = new AlterString("%DriveName%", this.DriveName);
+                tAlterStrings[0] = new AlterString("%DriveName%", this.DriveName);
             }
             else
             {
-                tA[0] = new AlterString("%DriveName%", this.DriveName + "(" + this.VolumeLabel + ")");
+                tAlterStrings[0] = new AlterString("%DriveName%", this.DriveName + "(" + this.VolumeLabel + ")");
             }
             // Both the raw byte count with thousands separators and a size edited by FileControl
             // are supplied, so a message template can use either form.
-            tA[1] = new AlterString("%TotalDiskSize%", this.CapacityBytes_Average.ToString("#,##0"));
-            tA[2] = new AlterString("%TotalDiskSizeEdit%", FileControl.EditFileSize(this.CapacityBytes_Average));
-            tA[3] = new AlterString("%FreeDiskSize%", this.FreeSpaceBytes_Average.ToString("#,##0"));
-            tA[4] = new AlterString("%FreeDiskSizeEdit%", FileControl.EditFileSize(this.FreeSpaceBytes_Average));
-            return tA;
+            tAlterStrings[1] = new AlterString("%TotalDiskSize%", this.CapacityBytes_Average.ToString("#,##0"));
+            tAlterStrings[2] = new AlterString("%TotalDiskSizeEdit%", FileControl.EditFileSize(this.CapacityBytes_Average));
+            tAlterStrings[3] = new AlterString("%FreeDiskSize%", this.FreeSpaceBytes_Average.ToString("#,##0"));
+            tAlterStrings[4] = new AlterString("%FreeDiskSizeEdit%", FileControl.EditFileSize(this.FreeSpaceBytes_Average));
+            return tAlterStrings;
         }
 
         /// <summary>

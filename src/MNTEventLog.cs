@@ -219,13 +219,13 @@ namespace lorrevia.com.UCS.Monitor
         /// <returns>替換字串的陣列。</returns>
         public override AlterString[] GetAlterStrings()
         {
-            AlterString[] tA = new AlterString[5];
-            tA[0] = new AlterString("%EventLogName%", this.LogName);
-            tA[1] = new AlterString("%EventSource%", this.Source);
-            tA[2] = new AlterString("%EventType%", this.EventLogType.ToString());
-            tA[3] = new AlterString("%EventMessageID%", this.MessageCD.ToString());
-            tA[4] = new AlterString("%EventMessage%", this.Message);
-            return tA;
+            AlterString[] tAlterStrings = new AlterString[5];
+            tAlterStrings[0] = new AlterString("%EventLogName%", this.LogName);
+            tAlterStrings[1] = new AlterString("%EventSource%", this.Source);
+            tAlterStrings[2] = new AlterString("%EventType%", this.EventLogType.ToString());
+            tAlterStrings[3] = new AlterString("%EventMessageID%", this.MessageCD.ToString());
+            tAlterStrings[4] = new AlterString("%EventMessage%", this.Message);
+            return tAlterStrings;
         }
 
         /// <summary>

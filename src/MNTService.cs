@@ -227,8 +227,7 @@ namespace lorrevia.com.UCS.Monitor
             AlterString lServiceDisplayName = new AlterString("%ServiceDisplayName%", this.ServiceDisplayName);
             // The status placeholder carries the enum member name, not the stored integer.
             AlterString lServiceStatus = new AlterString("%ServiceStatus%", this.ServiceStatus.ToString());
-            AlterString[] lResutl = { lServiceName, lServiceDisplayName, lServiceStatus };
-            return lResutl;
+            return new AlterString[] { lServiceName, lServiceDisplayName, lServiceStatus };
         }
 
         /// <summary>

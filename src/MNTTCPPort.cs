@@ -212,9 +212,8 @@ namespace lorrevia.com.UCS.Monitor
             AlterString lMinimumResponseTime = new AlterString("%MinimumResponseTime%", this.MinimumResponseTimeMilliSeconds.ToString("#,##0"));
             AlterString lAverageResponseTime = new AlterString("%AverageResponseTime%", this.AverageResponseTimeMilliSeconds.ToString("#,##0"));
             AlterString lMaximumResponseTime = new AlterString("%MaximumResponseTime%", this.MaximumResponseTimeMilliSeconds.ToString("#,##0"));
-            AlterString[] lResutl = { lForDisplayEndpoint, lFQDN, lPortType, lPortNumber, lConnectMessage,
+            return new AlterString[] { lForDisplayEndpoint, lFQDN, lPortType, lPortNumber, lConnectMessage,
                                     lSuccessCount, lFailCount, lMinimumResponseTime, lAverageResponseTime, lMaximumResponseTime};
-            return lResutl;
         }
 
         public override void CleanupData()

@@ -202,8 +202,7 @@ namespace lorrevia.com.UCS.Monitor
             AlterString lTextFileName = new AlterString("%TextFileName%", this.m_TextFileName);
             AlterString lTextFileDescription = new AlterString("%TextFileDescription%", this.m_TextFileDescription);
             AlterString lLogText = new AlterString("%TextMessage%", this.m_LogText);
-            AlterString[] lResutl = { lTextFileFolderPath, lTextFileName, lTextFileDescription, lLogText };
-            return lResutl;
+            return new AlterString[] { lTextFileFolderPath, lTextFileName, lTextFileDescription, lLogText };
         }
 
         public override void CleanupData()

@@ -274,8 +274,7 @@ namespace lorrevia.com.UCS.Monitor
             AlterString lTotalMemorySize_Edit = new AlterString("%TotalMemorySizeEdit%", FileControl.EditFileSize(this.m_CapacityBytes));
             AlterString lFreeMemorySize = new AlterString("%FreeMemorySize%", this.FreeSpaceBytes_Average.ToString("#,##0"));
             AlterString lFreeMemorySize_Edit = new AlterString("%FreeMemorySizeEdit%", FileControl.EditFileSize(this.FreeSpaceBytes_Average));
-            AlterString[] lResutl = { lTotalMemorySize, lTotalMemorySize_Edit, lFreeMemorySize, lFreeMemorySize_Edit };
-            return lResutl;
+            return new AlterString[] { lTotalMemorySize, lTotalMemorySize_Edit, lFreeMemorySize, lFreeMemorySize_Edit };
         }
     }
 }

@@ -63,21 +63,21 @@ namespace lorrevia.com.UCS.Monitor
                     this.doClear();
                     return;
                 }
-                CSV CSV = new CSV(value, CSV.StringStyle.Std);
+                CSV csv = new CSV(value, CSV.StringStyle.Std);
                 // Any other item count, or a wrong header, is rejected rather than read in part.
-                if (CSV.Items.Length != 4)
+                if (csv.Items.Length != 4)
                 {
                     throw new UserException("Endpoint_TCPPortInfo EncodeString Error 1:" + value);
                 }
-                if (CSV[0] != c_Header)
+                if (csv[0] != c_Header)
                 {
                     throw new UserException("Endpoint_TCPPortInfo EncodeString Error 2:" + value);
                 }
-                this.FQDN = CSV[1];
+                this.FQDN = csv[1];
 
                 PortTypeCode pPortType;
                 // Takes a number, for example "100", not a name.
-                if (EnumMethod.TryParse_Number<PortTypeCode>(CSV[2], out pPortType) == false)
+                if (EnumMethod.TryParse_Number<PortTypeCode>(csv[2], out pPortType) == false)
                 {
                     throw new UserException("Endpoint_TCPPortInfo EncodeString Error 3:" + value);
                 }
@@ -85,7 +85,7 @@ namespace lorrevia.com.UCS.Monitor
 
                 int pPortNumber;
                 // Only checks that the text is an integer; the range is not checked.
-                if (int.TryParse(CSV[3], out pPortNumber) == false)
+                if (int.TryParse(csv[3], out pPortNumber) == false)
                 {
                     throw new UserException("Endpoint_TCPPortInfo EncodeString Error 4:" + value);
                 }
