@@ -127,7 +127,7 @@ namespace lorrevia.com.UCS.Monitor
         public float UsedPercent
         {
             // Yields infinity or NaN rather than throwing when MaximumBytes is zero.
-            get { return ( (float)UsedBytes ) / ( (float)MaximumBytes ) * 100; }
+            get { return (float)UsedBytes / MaximumBytes * 100; }
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace lorrevia.com.UCS.Monitor
         /// </summary>
         public float FreeSpacePercent
         {
-            get { return ( (float)FreeSpaceBytes ) / ( (float)MaximumBytes ) * 100; }
+            get { return (float)FreeSpaceBytes / MaximumBytes * 100; }
         }
 
 

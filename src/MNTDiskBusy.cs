@@ -52,12 +52,12 @@ namespace lorrevia.com.UCS.Monitor
                 // reported as zero rather than NaN or infinity.
                 if (this.m_WatchMilliSeconds == 0.0)
                 {
-                    return (float)(0);
+                    return 0.0f;
                 }
                 // The total is busy percent weighted by milliseconds, so this is a time-weighted
                 // mean: 40% over 1000 ms plus 80% over 3000 ms gives (40000 + 240000) / 4000 =
                 // 70%.
-                return (float)((this.m_BusyPercent_Total / this.m_WatchMilliSeconds));
+                return (float)(this.m_BusyPercent_Total / this.m_WatchMilliSeconds);
             }
         }
 
@@ -137,7 +137,7 @@ namespace lorrevia.com.UCS.Monitor
         public MNTDiskBusy(BSTRX inBSTRX) :
             base(inBSTRX)
         {
-            this.WatchStartTime = new UTCDateTime(this.BSTRX[BaseItemCount].ToString());
+            this.WatchStartTime = new UTCDateTime(this.BSTRX[BaseItemCount]);
             this.m_DriveName = this.BSTRX[BaseItemCount + 1];
             this.m_BusyPercent_Total = Double.Parse(this.BSTRX[BaseItemCount + 2]);
             // Rows with fewer than BaseItemCount + 6 items hold a plain busy percent in the total

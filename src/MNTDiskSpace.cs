@@ -69,7 +69,7 @@ namespace lorrevia.com.UCS.Monitor
             {
                 // Integer division truncates, and a WatchCount of zero throws
                 // DivideByZeroException; every constructor shown sets the count to at least 1.
-                return (long)(this.m_CapacityBytes_Total / this.m_WatchCount);
+                return this.m_CapacityBytes_Total / this.m_WatchCount;
             }
         }
 
@@ -107,7 +107,7 @@ namespace lorrevia.com.UCS.Monitor
             {
                 // Same truncating mean as capacity: totals of 300 and 301 over 2 readings give
                 // 300.
-                return (long)(this.m_FreeSpaceBytes_Total / this.m_WatchCount);
+                return this.m_FreeSpaceBytes_Total / this.m_WatchCount;
             }
         }
 
@@ -119,7 +119,7 @@ namespace lorrevia.com.UCS.Monitor
                 // The free average is multiplied by 100 in long arithmetic before the division in
                 // double, so 250 free of 1000 capacity gives 25.0; a zero capacity average yields
                 // infinity or NaN instead of throwing.
-                return (float)((double)(((long)this.FreeSpaceBytes_Average * (long)100)) / (long)(this.CapacityBytes_Average));
+                return (float)((double)(this.FreeSpaceBytes_Average * 100) / this.CapacityBytes_Average);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using lorrevia.com.Bridge.Common;
 using lorrevia.com.UCS.Common;
-using lorrevia.com.UCS.Monitor;
 
 namespace lorrevia.com.UCS.Monitor
 {
@@ -55,7 +54,7 @@ namespace lorrevia.com.UCS.Monitor
 			get
 			{
 				// No zero check: with CapacityBytes 0 this gives NaN or infinity.
-				return (float)((double)(this.FreeSpaceBytes_Average * 100) / (double)this.CapacityBytes);
+				return (float)((double)(this.FreeSpaceBytes_Average * 100) / this.CapacityBytes);
 			}
 		}
 		public long FreeSpaceBytes_Min
@@ -163,9 +162,9 @@ namespace lorrevia.com.UCS.Monitor
 					this.WatchStartTime = new UTCDateTime( inBSTRX[ base.BaseItemCount + 5]);
 
 					//平均使用メモリ
-					long averageUsageSpaceBytes = (long)(this.m_UsageSpaceBytes_Total / (double)this.m_WatchMinutes);
+					long averageUsageSpaceBytes = (long)(this.m_UsageSpaceBytes_Total / this.m_WatchMinutes);
 					//平均空きメモリ
-					double averageFreeSpaceBytes = (double)this.m_CapacityBytes - (double)averageUsageSpaceBytes;
+					double averageFreeSpaceBytes = (double)this.m_CapacityBytes - averageUsageSpaceBytes;
 					//合計空きメモリ
 					this.m_FreeSpaceBytes_Total = averageFreeSpaceBytes * this.m_WatchMinutes;
 					

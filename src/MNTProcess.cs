@@ -1,7 +1,6 @@
 using System;
 using lorrevia.com.Bridge.Common;
 using lorrevia.com.UCS.Common;
-using lorrevia.com.UCS.Monitor;
 
 namespace lorrevia.com.UCS.Monitor
 {

@@ -77,7 +77,7 @@ namespace lorrevia.com.UCS.Monitor
             BSTRX[BaseItemCount + 2] = m_VMWatchAzureDeploymentName;
             BSTRX[BaseItemCount + 3] = ((int)m_VMWatchStatus).ToString();
             BSTRX[BaseItemCount + 4] = m_VMWatchStatusString;
-            BSTRX[BaseItemCount + 5] = m_SuppressErrorNotification.ToString(); ;
+            BSTRX[BaseItemCount + 5] = m_SuppressErrorNotification.ToString();
         }
 
         //-------------------------------

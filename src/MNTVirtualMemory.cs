@@ -69,7 +69,7 @@ namespace lorrevia.com.UCS.Monitor
             {
                 // A capacity of zero yields infinity or NaN here, not an exception, since the
                 // division is done in double.
-                return (float)((double)(FreeSpaceBytes_Average * 100) / (double)CapacityBytes);
+                return (float)((double)(FreeSpaceBytes_Average * 100) / CapacityBytes);
             }
         }
 
