@@ -183,10 +183,8 @@ namespace lorrevia.com.UCS.Monitor
             {
                 return false;
             }
-            // The length argument reuses c_BaseItemCount_010100, which is 14 and equals the digit
-            // count of the stamp. It reads the 14 characters after "UTC", so both constants must
-            // stay in step with the file name pattern.
-            if (!UTCDateTime.TryParse(inFileInfo.Name.Substring(3, c_BaseItemCount_010100), false, out outFileStamp))
+            // Reads the 14 stamp digits after "UTC", which the pattern above requires.
+            if (!UTCDateTime.TryParse(inFileInfo.Name.Substring(3, 14), false, out outFileStamp))
             {
                 return false;
             }
