@@ -27,7 +27,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J1_SavedRecordsLandInOwnersPoolQueueOneLineEach()
+        public void SavedRecordsLandInOwnersPoolQueueOneLineEach()
         {
             TestHelper.ClearQueue(TestHelper.c_OwnerCD);
             MNTPing ping = TestHelper.NewPing(null, null, null);
@@ -52,7 +52,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J2_EveryRecordTypeReadsBackAsItsOwnClassWithItsFields()
+        public void EveryRecordTypeReadsBackAsItsOwnClassWithItsFields()
         {
             EventLogData eventLogData = new EventLogData(doAt(0), "System", EventLogTypeCode.Error, "Disk", 7, "bad block");
             MNTBase[] records = new MNTBase[] {
@@ -98,7 +98,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J3_StatisticsFileHoldsRecordsAndUncommittedCreateTimeFallsBackToOccurredTime()
+        public void StatisticsFileHoldsRecordsAndUncommittedCreateTimeFallsBackToOccurredTime()
         {
             string folderPath = Path.Combine(INISystem.StatisticsFolderPath, "STATS01");
             if (Directory.Exists(folderPath))
@@ -122,7 +122,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J4_MonitorFileNamesAreRecognisedAndLockNamesBuilt()
+        public void MonitorFileNamesAreRecognisedAndLockNamesBuilt()
         {
             TestHelper.ClearQueue("NAMES01");
             new MNTDummy(c_Watcher, null, "NAMES01", null).SaveUCSMonitorFile();
@@ -144,7 +144,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J5_ReplaceMessageFillsCommonAndRecordPlaceholders()
+        public void ReplaceMessageFillsCommonAndRecordPlaceholders()
         {
             MNTPing ping = TestHelper.NewPing(null, null, null);
             ping.NodeInstanceName = "web1";
@@ -169,7 +169,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J6_AppendMonitorMergesSamplesOverThePeriod()
+        public void AppendMonitorMergesSamplesOverThePeriod()
         {
             MNTCPUBusy cpuBusy = new MNTCPUBusy(c_Watcher, doAt(0), "CPU0", 30f, doAt(1000));
             cpuBusy.AppendMonitor(new MNTCPUBusy(c_Watcher, doAt(1000), "CPU0", 60f, doAt(1500)));
@@ -207,7 +207,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J7_CleanupAndShrinkPrepareRecordsForStorage()
+        public void CleanupAndShrinkPrepareRecordsForStorage()
         {
             MNTPing ping = new MNTPing(WatcherTypeCode.UCSPingWatcher, null, null, null, "Bob's gateway", "localhost", 1, 0, 1, 1, 1, "line 1\r\nit's\tdone");
             ping.CleanupData();
@@ -234,7 +234,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J8_GetGrowDataReownsTheLineAndLeavesTheRecord()
+        public void GetGrowDataReownsTheLineAndLeavesTheRecord()
         {
             MNTPing ping = TestHelper.NewPing(null, null, null);
             ping.NodeInstanceID = "INST1";
@@ -256,7 +256,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J9_MessagesKeepCodeSubjectAndSubstitutionsAndPickTheirCode()
+        public void MessagesKeepCodeSubjectAndSubstitutionsAndPickTheirCode()
         {
             MNTBase[] records = TestHelper.SaveAndReadBack("MESSAGES", new MNTBase[] {
                 new MNTErrorMessage(c_Watcher, null, null, null, "0500-100-A", "Disk full", "C: is full"),
@@ -289,7 +289,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J10_ChangeNotificationFlagsSurviveAMonitorFile()
+        public void ChangeNotificationFlagsSurviveAMonitorFile()
         {
             MNTOperation_ChangeNotification change = new MNTOperation_ChangeNotification(c_Watcher, true, false, true);
 
@@ -302,7 +302,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J11_TCPPortSettingsRoundTripAndBadSettingsAreRefused()
+        public void TCPPortSettingsRoundTripAndBadSettingsAreRefused()
         {
             TCPPortInfo portInfo = new TCPPortInfo { FQDN = "db, primary", PortType = TCPPortInfo.PortTypeCode.UDP, PortNumber = 5432 };
             Assert.Equal("/TCPPortWatch/,\"db, primary\",200,5432", portInfo.EncodeString);
@@ -322,7 +322,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J12_MonitorSettingsDefaultSaveRefreshAndReload()
+        public void MonitorSettingsDefaultSaveRefreshAndReload()
         {
             string filePath = Path.Combine(INISystem.INIFileFolderPath, INIMonitorData.c_FileName);
             INIMonitorData settings = INIMonitorData.INIInstance;
@@ -362,7 +362,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J13_ServiceRecordsMapStatusAndRecogniseAgentServices()
+        public void ServiceRecordsMapStatusAndRecogniseAgentServices()
         {
             foreach (var status in new[] { (ServiceControllerStatus.Running, ServiceStatusCode.Running), (ServiceControllerStatus.Stopped, ServiceStatusCode.Stopped),
                                            (ServiceControllerStatus.Paused, ServiceStatusCode.Paused), (ServiceControllerStatus.StartPending, ServiceStatusCode.StartPending),
@@ -385,7 +385,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J14_PerformanceMonitorRecordsAreFilledBeforeSaveAndCustom1KeepsItsGraph()
+        public void PerformanceMonitorRecordsAreFilledBeforeSaveAndCustom1KeepsItsGraph()
         {
             TestHelper.ClearQueue(TestHelper.c_OwnerCD);
             new MNTCustom0(c_Watcher, doAt(1000), doAt(0), "%CategoryName%: %CounterName%", "%InstanceName% " + new string('x', 200),
@@ -406,7 +406,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J15_CloudRecordsKeepInstancesAndStatus()
+        public void CloudRecordsKeepInstancesAndStatus()
         {
             MNTAzureInstanceInfo[] errors = { new MNTAzureInstanceInfo { AzureInstanceName = "WebRole_IN_0", AzureStatus = "Stopped" } };
             MNTAzureInstanceInfo[] warnings = { new MNTAzureInstanceInfo { AzureInstanceName = "WebRole_IN_1", AzureStatus = "Busy" },
@@ -430,7 +430,7 @@ namespace lorrevia.com.UCS.Monitor.Tests
         }
 
         [Fact]
-        public void J16_MultiInstanceNodeRecordsCarryTheirInstance()
+        public void MultiInstanceNodeRecordsCarryTheirInstance()
         {
             using (new INIScope("UCSAgentENV.ini", "IsMultiInstanceNode=True\nAgentNodeType=200"))
             {
