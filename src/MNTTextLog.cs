@@ -92,7 +92,7 @@ namespace lorrevia.com.UCS.Monitor
             {
                 // Only one leading BOM character is removed; the method throws if the text is
                 // null.
-                if ((inLogText.Length > 0) && (inLogText.Substring(0, 1) == BOM))
+                if (inLogText.Substring(0, 1) == BOM)
                 {
                     return inLogText.Substring(1, inLogText.Length - 1);
                 }
